@@ -1,14 +1,57 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Funq;
 using ServiceStack;
+using ServiceStack.Auth;
 using ServiceStack.Logging;
 using ServiceStack.Configuration;
 using GoToLightAPI.Attributes;
 using GoToLightAPI.Lib.Common;
+using GoToLightAPI.Lib.Devices;
 
 namespace GoToLightAPI
 {
+    /// <summary>
+    /// The API's host: reads the settings, registers the users, the store and the LED controllers,
+    /// and posts each succeeded request to the callbacks registered under its name.
+    /// </summary>
+    public class AppHost : AppSelfHostBase
+    {
+        static readonly ILog Log = LogManager.GetLogger(typeof(AppHost));
+
+        public AppHost() : base("GoToLight API", typeof(AppHost).Assembly) { }
+
+        public override void Configure(Container container)
+        {
+            bool enableAuthentication = AppSettings.Get("EnableAuthentication", true);
+            AdvancedAuthenticateAttribute.EnableAuthentication = enableAuthentication;
+            AdvancedRequiredRoleAttribute.EnableAuthentication = enableAuthentication;
+
+            // Users are "name:password:role,role" separated by ";"
+            var users = new InMemoryAuthRepository();
+            foreach (var user in AppSettings.GetString("Users").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                var fields = user.Split(':');
+                users.CreateUserAuth(new UserAuth { UserName = fields[0], Roles = fields[2].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList() }, fields[1]);
+            }
+            container.Register(users);
+
+            var store = Store.Load(AppSettings.GetString("DataFile"));
+            container.Register(store);
+            var leds = new LedControllers();
+            container.Register(leds);
+            container.Register(new Lighting(leds));
+
+            GlobalResponseFilters.Add((req, res, answer) =>
+            {
+                if (string.IsNullOrEmpty((answer as StandardResponse)?.Error)) Callbacks.Notify(store, req.Dto);
+            });
+
+            Log.Info("GoToLight API configured: data file " + AppSettings.GetString("DataFile") + ", authentication " + (enableAuthentication ? "on" : "off"));
+        }
+    }
+
     /// <summary>
     /// Describes a faulty LED by the location key it sits at. The string properties start as empty
     /// rather than null, so a body that leaves them out still has non-null values.

@@ -157,20 +157,20 @@ namespace MissionImporter
                 // first empty mission name, or at row 99999 at most.
                 for (int iRow = 2; iRow < 100000; iRow++)
                 {
-                    string missionName = worksheet.Cell(iRow, 1).Value;
+                    string missionName = worksheet.Cells[iRow, 1].Text;
                     if (string.IsNullOrEmpty(missionName))
                     {
                         break;
                     }
-                    string reference = worksheet.Cell(iRow, 2).Value;
+                    string reference = worksheet.Cells[iRow, 2].Text;
                     // Slashes in the label are replaced by spaces before sending; the text-file
                     // path sends labels unchanged.
-                    string label = worksheet.Cell(iRow, 3).Value.Replace("/", " ");
+                    string label = worksheet.Cells[iRow, 3].Text.Replace("/", " ");
                     // An empty or non-numeric quantity cell throws, stopping the import after the
                     // rows already posted.
-                    int quantity = Int32.Parse(worksheet.Cell(iRow, 4).Value);
-                    string missionInfo = worksheet.Cell(iRow, 5).Value;
-                    string tray = worksheet.Cell(iRow, 6).Value;
+                    int quantity = Int32.Parse(worksheet.Cells[iRow, 4].Text);
+                    string missionInfo = worksheet.Cells[iRow, 5].Text;
+                    string tray = worksheet.Cells[iRow, 6].Text;
 
                     var request = new MissionAddDetail();
                     request.MissionName = missionName;
