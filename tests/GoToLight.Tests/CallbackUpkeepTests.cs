@@ -54,7 +54,7 @@ namespace GoToLight.Tests
                 api.Error(new SetPositionOnArea { Key = "K2", AreaName = "Z.9" });
                 api.Ok(new ActivityOnBarCode { JsonBarCodeDetailsObject = "{\"code\":\"123\"}" });
                 Assert.Contains("not a JSON object", api.Error(new ActivityOnBarCode { JsonBarCodeDetailsObject = "[1,2]" }));
-                Assert.NotNull(api.Error(new ActivityOnBarCode { JsonBarCodeDetailsObject = "code=123" }));
+                Assert.NotNull(api.Error(new ActivityOnBarCode { JsonBarCodeDetailsObject = "{code}" }));
                 Assert.Equal(2, receiver.Received.Count);
                 Assert.Contains("\"Key\":\"K1\"", receiver.Received[0].Body);
                 Assert.Equal("Basic Y2I6cHc=", receiver.Received[0].Authorization);

@@ -1,4 +1,6 @@
-using ServiceStack.Text;
+using System;
+using System.Collections.Generic;
+using System.Web.Script.Serialization;
 
 namespace GoToLightAPI.Services
 {
@@ -29,12 +31,11 @@ namespace GoToLightAPI.Services
         /// <summary>The details must be a JSON object.</summary>
         static StandardResponse Report(string activity, string json)
         {
-            var text = json?.Trim() ?? "";
             try
             {
-                if (text.StartsWith("{") && text.EndsWith("}") && JsonObject.Parse(text) != null) return Ok(activity + " reported");
+                if (new JavaScriptSerializer().DeserializeObject(json ?? "") is Dictionary<string, object>) return Ok(activity + " reported");
             }
-            catch (System.Exception) { }
+            catch (ArgumentException) { }
             return Fail(activity + " details are not a JSON object");
         }
     }
