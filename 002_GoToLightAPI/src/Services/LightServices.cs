@@ -233,14 +233,16 @@ namespace GoToLightAPI.Services
             var shows = new List<RangeShow>();
             lock (Store)
             {
-                var unknown = keys.Where(k => Store.FindPositions(k.Key, common.StockroomName).Count == 0).Select(k => k.Key).ToList();
+                var positions = keys.Select(k => Store.FindPositions(k.Key, common.StockroomName)).ToList();
+                var unknown = keys.Where((k, i) => positions[i].Count == 0).Select(k => k.Key).ToList();
                 if (unknown.Count > 0) return Fail("Unknown key(s): " + string.Join(", ", unknown));
                 try
                 {
-                    foreach (var key in keys)
+                    for (int i = 0; i < keys.Length; i++)
                     {
+                        var key = keys[i];
                         var ranges = new List<AreaContent>();
-                        foreach (var position in Store.FindPositions(key.Key, common.StockroomName))
+                        foreach (var position in positions[i])
                         {
                             var area = Store.FindArea(position.AreaID);
                             ranges.AddRange(Lighting.Ranges(area, position.Pixel, key.Width ?? position.Width));

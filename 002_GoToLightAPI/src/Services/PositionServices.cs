@@ -28,7 +28,6 @@ namespace GoToLightAPI.Services
                 if (area == null) errors.Add("Unknown area " + position.AreaLabel + " for " + position.Key);
                 else Set(position.Key, area, position.Pixel, position.Width, request.StockroomName, request.Overwrite);
             }
-            if (errors.Count > 0) Store.Save();
             return errors.Count > 0 ? Fail(string.Join("; ", errors)) : Ok((request.Positions?.Length ?? 0) + " position(s) set");
         });
 

@@ -19,13 +19,13 @@ namespace GoToLightAPI.Services
         protected static StandardResponse Ok(string result) => new StandardResponse { Result = result };
         protected static StandardResponse Fail(string error) => new StandardResponse { Error = error };
 
-        /// <summary>Changes the store under its lock and saves it.</summary>
+        /// <summary>Changes the store under its lock and saves it (what an Error left unchanged is saved as it was).</summary>
         protected StandardResponse Change(Func<StandardResponse> change)
         {
             lock (Store)
             {
                 var response = change();
-                if (response.Error == null) Store.Save();
+                Store.Save();
                 return response;
             }
         }
