@@ -34,6 +34,12 @@ namespace GoToLight.Tests
                 Assert.Equal(new[] { "4+1:00FF00:0:" }, api.Lit("1.3.0"));
                 Assert.Contains("K9", api.Error(new ShowMultiple { Keys = new[] { "K2", "K9" }, Color = "0000FF", Persistant = true }));
                 Assert.Single(api.Lit("1.1.0"));
+
+                // The area's positions only: K3 also on A.1 leaves B.1's K3 dark
+                api.Ok(new SetPositionOnArea { Key = "K3", AreaName = "A.1", Pixel = 5, Width = 1, Overwrite = false });
+                api.Ok(new ShowAllPositionsOfArea { AreaID = AreaID(api, "A.1"), Color = "0000FF" });
+                Assert.Equal(new[] { "0+1:0000FF:0:", "5+1:0000FF:0:" }, api.Lit("1.1.0").Where(l => l.Contains("0000FF")));
+                Assert.DoesNotContain(api.Lit("1.3.0"), l => l.Contains("0000FF"));
             }
         }
 

@@ -106,15 +106,22 @@ namespace GoToLightAPI.Services
             ShowKeys(new ShowCommon { Persistant = request.Persistant, Delay = request.Delay, Duration = request.Duration, StockroomName = request.StockroomName, Owner = request.Owner },
                 (request.Keys ?? new List<KeyToDisplay>()).Select(k => new KeyShow { Key = k.Key, Color = request.Color, Effect = k.Blink ? 1 : 0, Header = k.ShowHeader }).ToArray());
 
+        /// <summary>Lights the area's positions only, not those of the same keys on other areas.</summary>
         public object Any(ShowAllPositionsOfArea request)
         {
-            string[] keys;
-            lock (Store)
+            var area = AreaByID(request.AreaID);
+            if (area == null) return Fail("Unknown area " + request.AreaID);
+            try
             {
-                if (Store.FindArea(request.AreaID) == null) return Fail("Unknown area " + request.AreaID);
-                keys = Store.Positions.Where(p => p.AreaID == request.AreaID).Select(p => p.Key).Distinct().ToArray();
+                List<Position> positions;
+                lock (Store) positions = Store.Positions.Where(p => p.AreaID == area.AreaID).ToList();
+                return ShowRanges(true, null, null, request.Owner, "Shown " + string.Join(", ", positions.Select(p => p.Key).Distinct()),
+                    positions.Select(p => new RangeShow { Ranges = Lighting.Ranges(area, p.Pixel, p.Width), Color = request.Color }).ToArray());
             }
-            return ShowKeys(new ShowCommon { Persistant = true, Owner = request.Owner }, keys.Select(k => new KeyShow { Key = k, Color = request.Color }).ToArray());
+            catch (Exception e)
+            {
+                return Fail(e.Message + " " + area.Label);
+            }
         }
 
         public object Any(Hide request)
