@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Funq;
 using ServiceStack;
 using ServiceStack.Auth;
@@ -43,9 +44,11 @@ namespace GoToLightAPI
             container.Register(leds);
             container.Register(new Lighting(leds));
 
+            // Callbacks go out one after another, apart from the request, so a callback that does not answer holds no request
+            Task callbacksSent = Task.FromResult(true);
             GlobalResponseFilters.Add((req, res, answer) =>
             {
-                if (string.IsNullOrEmpty((answer as StandardResponse)?.Error)) Callbacks.Notify(store, req.Dto);
+                if (string.IsNullOrEmpty((answer as StandardResponse)?.Error)) lock (store) callbacksSent = callbacksSent.ContinueWith(_ => Callbacks.Notify(store, req.Dto));
             });
 
             Log.Info("GoToLight API configured: data file " + AppSettings.GetString("DataFile") + ", authentication " + (enableAuthentication ? "on" : "off"));

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using GoToLightAPI;
 using Xunit;
@@ -38,6 +39,13 @@ namespace GoToLight.Tests
                 }) { IsBackground = true }.Start();
             }
 
+            /// <summary>Waits up to 10 s for the count of bodies received, as callbacks go out apart from the request.</summary>
+            public void WaitFor(int count)
+            {
+                for (int i = 0; i < 100 && Received.Count < count; i++) Thread.Sleep(100);
+                Assert.Equal(count, Received.Count);
+            }
+
             public void Dispose() => listener.Close();
         }
 
@@ -55,7 +63,7 @@ namespace GoToLight.Tests
                 api.Ok(new ActivityOnBarCode { JsonBarCodeDetailsObject = "{\"code\":\"123\"}" });
                 Assert.Contains("not a JSON object", api.Error(new ActivityOnBarCode { JsonBarCodeDetailsObject = "[1,2]" }));
                 Assert.NotNull(api.Error(new ActivityOnBarCode { JsonBarCodeDetailsObject = "{code}" }));
-                Assert.Equal(2, receiver.Received.Count);
+                receiver.WaitFor(2);
                 Assert.Contains("\"Key\":\"K1\"", receiver.Received[0].Body);
                 Assert.Equal("Basic Y2I6cHc=", receiver.Received[0].Authorization);
                 Assert.Null(receiver.Received[1].Authorization);
@@ -64,7 +72,9 @@ namespace GoToLight.Tests
                 api.Ok(new UnregisterCallback { Name = "SetPositionOnArea", CallbackURL = receiver.Url });
                 Assert.NotNull(api.Error(new UnregisterCallback { Name = "SetPositionOnArea", CallbackURL = receiver.Url }));
                 api.Ok(new SetPositionOnArea { Key = "K3", AreaName = "A.1", Pixel = 1, Width = 1 });
-                Assert.Equal(2, receiver.Received.Count);
+                api.Ok(new ActivityOnBarCode { JsonBarCodeDetailsObject = "{\"code\":\"456\"}" });
+                receiver.WaitFor(3);
+                Assert.Contains("456", receiver.Received[2].Body);
             }
         }
 
@@ -75,7 +85,14 @@ namespace GoToLight.Tests
             {
                 api.Ok(new RegisterCallback { Name = "ActivityOnEvent", CallbackURL = "http://127.0.0.1:" + ApiHost.FreePort() + "/none" });
                 api.Ok(new ActivityOnEvent { JsonEventDetailsObject = "{\"action\":\"pick\"}" });
+                // A callback that takes the connection and never answers must not hold the request
+                var silent = new TcpListener(IPAddress.Loopback, 0);
+                silent.Start();
+                api.Ok(new RegisterCallback { Name = "ActivityNavigation", CallbackURL = "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/cb" });
+                var watch = System.Diagnostics.Stopwatch.StartNew();
                 api.Ok(new ActivityNavigation { JsonNavigationDetailsObject = "{}" });
+                Assert.True(watch.Elapsed.TotalSeconds < 10);
+                silent.Stop();
             }
         }
 
