@@ -126,11 +126,14 @@ namespace ServiceStack
             catch (Exception e)
             {
                 Log.Error("Request " + context.Request.RawUrl + " failed", e);
-                Write(res, 500, "application/json", JsonSerializer.SerializeToString(new { ResponseStatus = new { ErrorCode = e.GetType().Name, e.Message } }));
+                // A client that left while the answer was written can be told nothing more: the host goes on
+                try { Write(res, 500, "application/json", JsonSerializer.SerializeToString(new { ResponseStatus = new { ErrorCode = e.GetType().Name, e.Message } })); }
+                catch (Exception) { }
             }
             finally
             {
-                res.EndRequest();
+                try { res.EndRequest(); }
+                catch (Exception) { }
             }
         }
 
