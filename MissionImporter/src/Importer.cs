@@ -14,7 +14,7 @@ namespace MissionImporter
         {
             var client = new JsonServiceClient(apiURL);
             client.SetCredentials(username, pwd);
-            StandardResponse response = (StandardResponse)client.Post<StandardResponse>(new CheckConnectivity());
+            StandardResponse response = client.Post<StandardResponse>(new CheckConnectivity());
             // The API reports failure through the Error field rather than an HTTP error, so an
             // empty Error means success.
             if (!string.IsNullOrEmpty(response.Error))
@@ -30,7 +30,7 @@ namespace MissionImporter
 
             var request = new MissionDelete();
             request.MissionName = missionName;
-            StandardResponse response = (StandardResponse)client.Post<StandardResponse>(request);
+            StandardResponse response = client.Post<StandardResponse>(request);
 
             if (!string.IsNullOrEmpty(response.Error))
             {
@@ -46,8 +46,7 @@ namespace MissionImporter
             var request = new MissionGetList();
             // Details are requested so each returned mission includes its lines.
             request.WithDetails = true;
-            List<Mission> response = (List<Mission>)client.Post<List<Mission>>(request);
-            return response;            
+            return client.Post<List<Mission>>(request);
         }
 
         internal static bool IsSupportedFile(string filePath)
@@ -88,7 +87,7 @@ namespace MissionImporter
                 parser.TextFieldType = FieldType.Delimited;
                 parser.SetDelimiters(";");
 
-                var isFirstIteration = false;
+                var headerSkipped = false;
                 while (!parser.EndOfData)
                 {
                     //Process row
@@ -100,9 +99,9 @@ namespace MissionImporter
                     {
                         // The first row with at least four fields is dropped as a header, whatever
                         // it contains.
-                        if (!isFirstIteration)
+                        if (!headerSkipped)
                         {
-                            isFirstIteration = true; //First line is empty or headers; Skip it
+                            headerSkipped = true; //First line is empty or headers; Skip it
                         }
                         else
                         {
@@ -128,7 +127,7 @@ namespace MissionImporter
                             request.Tray = tray;
                             // Each row is posted on its own, so an API error stops the loop
                             // partway with earlier lines already added.
-                            StandardResponse response = (StandardResponse)client.Post<StandardResponse>(request);
+                            StandardResponse response = client.Post<StandardResponse>(request);
                             if (!string.IsNullOrEmpty(response.Error))
                             {
                                 throw new Exception("API Error: " + response.Error);
@@ -181,7 +180,7 @@ namespace MissionImporter
                     request.Tray = tray;
                     // Lines are added one request at a time; an error leaves the mission partly
                     // imported.
-                    StandardResponse response = (StandardResponse)client.Post<StandardResponse>(request);
+                    StandardResponse response = client.Post<StandardResponse>(request);
                     if (!string.IsNullOrEmpty(response.Error))
                     {
                         throw new Exception("API Error: " + response.Error);
