@@ -27,17 +27,12 @@ namespace DataImporter
             int row = 2;
             foreach (Position position in positions)
             {
-                string key = position.Key;
-                string areaLabel = position.AreaLabel;
-                int pixelStart = position.Pixel;
-                int width = position.Width;
-
-                worksheet.Cells[row, 1].Value = key;
-                worksheet.Cells[row, 2].Value = areaLabel;
+                worksheet.Cells[row, 1].Value = position.Key;
+                worksheet.Cells[row, 2].Value = position.AreaLabel;
                 // The sheet shows LED numbers starting at 1 while the service stores them from 0,
                 // so pixel 0 is written as "1"; the import subtracts 1 again.
-                worksheet.Cells[row, 3].Value = (pixelStart + 1) + "";
-                worksheet.Cells[row, 4].Value = width + "";
+                worksheet.Cells[row, 3].Value = (position.Pixel + 1) + "";
+                worksheet.Cells[row, 4].Value = position.Width + "";
 
                 row++;
             }
@@ -67,18 +62,14 @@ namespace DataImporter
                 {
                     foreach (AreaContent areaContent in area.Content)
                     {
-                        string areaName = area.Label;
-                        string lcAddress = areaContent.LCAddress;
-                        int pixelStart = areaContent.PixelStart;
-                        int pixelStop = areaContent.PixelStop;
                         // Direction is written as "1" or "0" because the import treats only the
                         // exact text "1" as reversed.
                         int reverse = areaContent.Reverse ? 1 : 0;
 
-                        worksheet.Cells[row, 1].Value = areaName;
-                        worksheet.Cells[row, 2].Value = lcAddress;
-                        worksheet.Cells[row, 3].Value = (pixelStart + 1) + "";
-                        worksheet.Cells[row, 4].Value = (pixelStop + 1) + "";
+                        worksheet.Cells[row, 1].Value = area.Label;
+                        worksheet.Cells[row, 2].Value = areaContent.LCAddress;
+                        worksheet.Cells[row, 3].Value = (areaContent.PixelStart + 1) + "";
+                        worksheet.Cells[row, 4].Value = (areaContent.PixelStop + 1) + "";
                         worksheet.Cells[row, 5].Value = reverse + "";
 
                         row++;

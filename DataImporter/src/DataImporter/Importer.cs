@@ -55,14 +55,14 @@ namespace DataImporter
                     break;
                 }
 
-                string lcAdress = worksheet.Cells[row, 2].Value.ToString();
+                string lcAddress = worksheet.Cells[row, 2].Value.ToString();
                 // Sheet LED numbers start at 1 and the service expects 0-based pixels, so a cell
                 // holding 5 is sent as 4; a non-numeric or empty cell throws here.
                 int pixelStart = int.Parse(worksheet.Cells[row, 3].Value.ToString()) - 1;
                 int pixelStop = int.Parse(worksheet.Cells[row, 4].Value.ToString()) - 1;
                 string reverse = worksheet.Cells[row, 5].Value.ToString();
 
-                var r = client.Post<StandardResponse>(new AddNodeToArea() { Area = area, LCAddress = lcAdress, Index = 0, PixelStart = pixelStart, PixelStop = pixelStop, Reverse = reverse == "1" });
+                var r = client.Post<StandardResponse>(new AddNodeToArea() { Area = area, LCAddress = lcAddress, Index = 0, PixelStart = pixelStart, PixelStop = pixelStop, Reverse = reverse == "1" });
 
                 // The first error aborts the import, leaving rows already sent in place.
                 if (!string.IsNullOrEmpty(r.Error))
@@ -168,7 +168,7 @@ namespace DataImporter
 
             if (bulkImport)
             {
-                var r = client.Post<StandardResponse>(new GoToLightAPI.SetPositions { Positions = positions.ToArray(), Overwrite = !allowPositionsWithSameName });
+                var r = client.Post<StandardResponse>(new SetPositions { Positions = positions.ToArray(), Overwrite = !allowPositionsWithSameName });
 
                 if (!string.IsNullOrEmpty(r.Error))
                 {

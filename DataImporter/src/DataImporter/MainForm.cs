@@ -37,7 +37,7 @@ namespace DataImporter
                     using (var package = new ExcelPackage(new FileInfo(dialog.FileName)))
                     {
                         worksheetComboBox.Items.Clear();
-                        worksheetComboBox.Items.AddRange(package.Workbook.Worksheets.Select(w => (object)w.Name).ToArray());
+                        worksheetComboBox.Items.AddRange(package.Workbook.Worksheets.Select(w => w.Name).ToArray());
                         if (worksheetComboBox.Items.Count > 0) worksheetComboBox.SelectedIndex = 0;
                     }
                 });
