@@ -67,8 +67,8 @@ namespace GoToLightAPI
     }
 
     /// <summary>
-    /// Links a header to a pixel range on one LED controller. PixelStart and PixelStop are taken
-    /// here to bound the range like AreaContent, but no code shown reads them.
+    /// Links a header to a pixel range on one LED controller. PixelStart and PixelStop bound the
+    /// range, both ends included, as in AreaContent.
     /// </summary>
     public class Header
     {

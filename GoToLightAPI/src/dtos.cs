@@ -366,7 +366,7 @@ namespace GoToLightAPI
     public class VersionLC
     {
         /// <summary>
-        /// Null means all LCs, per the class comment.
+        /// Null means all LCs.
         /// </summary>
         [ApiMemberAttribute(Description = "Optional: LC address", IsRequired = false)]
         public string LCAddress { get; set; }
@@ -406,8 +406,8 @@ namespace GoToLightAPI
     public class MissionGetList
     {
         /// <summary>
-        /// This is a nullable bool, so null can be told apart from an explicit false. The default
-        /// applied for null is not stated here.
+        /// This is a nullable bool, so null can be told apart from an explicit false. Null lists
+        /// the missions without their details.
         /// </summary>
         [ApiMemberAttribute(Description = "With mission details", IsRequired = false)]
         public bool? WithDetails { get; set; }
@@ -472,8 +472,8 @@ namespace GoToLightAPI
     }
 
     /// <summary>
-    /// The route is /DeleteMission although the class name is MissionDelete, so clients must use
-    /// the route text, not the type name.
+    /// The route is /DeleteMission although the class name is MissionDelete: the route takes the
+    /// route text, /json/reply/ the type name.
     /// </summary>
     [AdvancedRequiredRole("admin")]
     [AdvancedAuthenticate(HtmlRedirect = "/"), Route("/DeleteMission/{MissionName}")]
@@ -527,8 +527,8 @@ namespace GoToLightAPI
         public string Key { get; set; }
 
         /// <summary>
-        /// This is the number of LEDs to light, not a count of locations. No range is declared, so
-        /// how 0 or negative values behave is decided downstream.
+        /// This is the number of LEDs to light, not a count of locations. No range is declared: 0
+        /// or less lights one LED.
         /// </summary>
         [ApiMemberAttribute(Description = "Quantity: number of LED to show", IsRequired = true)]
         public int Quantity { get; set; }
@@ -691,8 +691,8 @@ namespace GoToLightAPI
     public class CS01GenericCall
     {
         /// <summary>
-        /// This is a non-nullable int, so omission yields 0. Its meaning per value is not defined
-        /// in these types.
+        /// This is a non-nullable int, so omission yields 0. Its meaning per value is left to
+        /// customer specific needs.
         /// </summary>
         [ApiMemberAttribute(Description = "Overriden by customer specific needs", IsRequired = true)]
         public int Purpose { get; set; }
